@@ -39,7 +39,7 @@ public class Player_Shoot : MonoBehaviour {
 		{
             rocket_spawn = rocketspawn.transform.position;
         GameObject pw0f = Instantiate(projectile, rocket_spawn, Quaternion.Euler(new Vector3(0, 0, angle))) as GameObject;
-			pw0f.GetComponent<Rocket>().ShootDirection(mouse_pos - transform.position);
+			pw0f.GetComponent<Rocket>().ShootDirection(mouse_pos);
 
 			fired = true;
 			Debug.Log (fired);

@@ -67,6 +67,7 @@ public class JobTests
     {
         Program.Run(Aim(10, 10));
         Assert.Equal(45, Arm.rotation.eulerAngles.z, 3);
+        Player.transform.position = new Vector3(4, 0.5f);
         Program.Run("fire1 " + Aim(300, 400));
         var rocket = Program.Find<Rocket>();
         Assert.Equal(Program.Find<Player_Shoot>().rocketspawn.transform.position, rocket.transform.position);

@@ -15,6 +15,7 @@ public class player_movement1 : MonoBehaviour
     
     bool isGrounded = true;
     bool facing_right = true;
+    bool jump, punch;
 
     // Use this for initialization
     void Start()
@@ -29,19 +30,20 @@ public class player_movement1 : MonoBehaviour
         float move = Input.GetAxis("Horizontal");
 
         //checks to see if the move is grounded or not, if the player is grounded, the jump animation cannot be activated!
-        if (Input.GetButtonDown("Jump") && isGrounded == true)
+        if (jump && isGrounded == true)
         {
             r_body.AddForce(new Vector2(0, jump_force));
             anim.SetBool("Jump", true);
         }
         else { anim.SetBool("Jump", false); }
         //If the player decides to punch
-        if (Input.GetButtonDown("Fire1"))
+        if (punch)
         {
             anim.SetTrigger("Attack");
             // Firing zeroes both axes, so a jump or fall stops too.
             r_body.velocity = Vector2.zero;
         }
+        jump = punch = false;
         //moving the player through x axis
         r_body.AddForce(new Vector2(move_force * move, 0));
         // Speed follows input size, not velocity, so a blast push leaves it at 0.
@@ -81,6 +83,13 @@ public class player_movement1 : MonoBehaviour
 
     }
 
+
+    //keeps a one-frame press for the next FixedUpdate
+    void Update()
+    {
+        jump |= Input.GetButtonDown("Jump");
+        punch |= Input.GetButtonDown("Fire1");
+    }
 
     void Flip()
     {

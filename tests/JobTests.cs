@@ -36,19 +36,19 @@ public class JobTests
     [Fact]
     public void J2_JumpOnlyFromThePlatform()
     {
-        Assert.Contains("Jump True", Program.Run("jump"));
+        Assert.Contains("Jump True", Program.Run("2 jump"));
         Assert.Equal(300 * Engine.Step - Gravity, Body.velocity.y, 3);
         Program.Run("5");
         float vy = Body.velocity.y;
-        Assert.Contains("Jump False", Program.Run("jump"));
-        Assert.Equal(vy - Gravity, Body.velocity.y, 3);
+        Assert.Contains("Jump False", Program.Run("2 jump"));
+        Assert.Equal(vy - 2 * Gravity, Body.velocity.y, 3);
     }
 
     [Fact]
     public void J3_PunchStopsThePlayerDead()
     {
         Program.Run("10 h=1 jump");
-        Assert.Contains("Attack True", Program.Run("fire1"));
+        Assert.Contains("Attack True", Program.Run("2 fire1"));
         Assert.Equal(0, Body.velocity.x);
         Assert.Equal(-Gravity, Body.velocity.y, 3);
     }
@@ -135,7 +135,7 @@ public class JobTests
     public void J10_GroundedFollowsSurfaceContact()
     {
         Assert.Contains("grounded True", Program.Run(""));
-        Assert.Contains("grounded False", Program.Run("jump"));
+        Assert.Contains("grounded False", Program.Run("2 jump"));
         Assert.Contains("grounded True", Program.Run("60"));
     }
 }

@@ -21,8 +21,8 @@ public class whatIsGround : MonoBehaviour {
 	}
 	void OnCollisionExit2D(Collision2D col)
 	{
-		// Leaving any collision clears the shared static flag, surface or not.
-		if (Grounded) 
+		// Leaving a surface clears the shared static flag.
+		if (col.gameObject.tag == "surface") 
 		{
 		Grounded = false;
 		}

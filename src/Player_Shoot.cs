@@ -38,8 +38,8 @@ public class Player_Shoot : MonoBehaviour {
 		if (Input.GetButtonDown("Fire1") && fired == false)
 		{
             rocket_spawn = rocketspawn.transform.position;
-        GameObject pw0f = Instantiate(projectile, rocket_spawn, Quaternion.Euler(new Vector3(0, 0, angle))) as GameObject;
-			pw0f.GetComponent<Rocket>().ShootDirection(mouse_pos);
+        GameObject rocket = Instantiate(projectile, rocket_spawn, Quaternion.Euler(new Vector3(0, 0, angle))) as GameObject;
+			rocket.GetComponent<Rocket>().ShootDirection(mouse_pos);
 
 			fired = true;
 			Debug.Log (fired);

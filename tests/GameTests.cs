@@ -1,15 +1,15 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of shared/jobs.md, played on the example's level with typed input.</summary>
-public class JobTests
+/// <summary>The game played on the example's level with typed input.</summary>
+public class GameTests
 {
     const float Gravity = 9.81f * Engine.Step, Push = 20 * Engine.Step;
     static GameObject Player => Program.Find<player_movement1>().gameObject;
     static Rigidbody2D Body => Player.GetComponent<Rigidbody2D>();
     static Transform Arm => Program.Find<Player_Shoot>().transform;
 
-    public JobTests()
+    public GameTests()
     {
         Program.Start();
         Program.Run("");
@@ -22,7 +22,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_RunPushesByInputUpToMaxSpeedAndFaces()
+    public void RunPushesByInputUpToMaxSpeedAndFaces()
     {
         Assert.Contains("Speed 0.5", Program.Run("h=0.5"));
         Assert.Equal(Push * 0.5f, Body.velocity.x, 3);
@@ -34,7 +34,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_JumpOnlyFromThePlatform()
+    public void JumpOnlyFromThePlatform()
     {
         Assert.Contains("Jump True", Program.Run("2 jump"));
         Assert.Equal(300 * Engine.Step - Gravity, Body.velocity.y, 3);
@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_PunchStopsThePlayerDead()
+    public void PunchStopsThePlayerDead()
     {
         Program.Run("10 h=1 jump");
         Assert.Contains("Attack True", Program.Run("2 fire1"));
@@ -54,7 +54,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_FlipMirrorsOnlyWhenInputPointsAway()
+    public void FlipMirrorsOnlyWhenInputPointsAway()
     {
         Assert.Contains("flip 1", Program.Run("3"));
         Assert.Contains("flip -1", Program.Run("h=-0.2"));
@@ -63,7 +63,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_ArmAimsAndFiresOneRocketPerDelay()
+    public void ArmAimsAndFiresOneRocketPerDelay()
     {
         Program.Run(Aim(10, 10));
         Assert.Equal(45, Arm.rotation.eulerAngles.z, 3);
@@ -81,7 +81,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_BlastAtTheGapEdgeExplodesOncePushesAndClearsUp()
+    public void BlastAtTheGapEdgeExplodesOncePushesAndClearsUp()
     {
         Player.transform.position = new Vector3(9, 0.5f);
         Program.Run("fire1 " + Aim(40, -60));
@@ -96,7 +96,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_KillzoneAndFire3RestartTheLevel()
+    public void KillzoneAndFire3RestartTheLevel()
     {
         var first = Player;
         first.transform.position = new Vector3(11, 0.5f);
@@ -107,7 +107,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_ExitLoadsTheNextLevel()
+    public void ExitLoadsTheNextLevel()
     {
         Player.transform.position = new Vector3(22, 0.5f);
         Assert.StartsWith("level 2", Program.Run("30 h=1"));
@@ -124,7 +124,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_StartSceneLeadsIntoLevelOne()
+    public void StartSceneLeadsIntoLevelOne()
     {
         Program.Start();
         Assert.Null(Program.Find<player_movement1>());
@@ -132,7 +132,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_GroundedFollowsSurfaceContact()
+    public void GroundedFollowsSurfaceContact()
     {
         Assert.Contains("grounded True", Program.Run(""));
         Assert.Contains("grounded False", Program.Run("2 jump"));
